@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using WPFElvoNix.helpers;
 using DPUruNet;
 using WPFElvoNix.Helpers;
 using System.Text.RegularExpressions;
 using NLog;
-using WPFElvoNix.Enums;
 using WPFElvoNix.JSONModel;
 
 namespace WPFElvoNix.RaldeLor
