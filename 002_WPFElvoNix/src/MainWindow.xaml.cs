@@ -627,6 +627,7 @@ namespace WPFElvoNix
         {
             MainContent.Content = bioRegister;
             StopScannerThread();
+            bioRegister.initializeForSelectedUser(new JsonUIEmployee { JsonEmployee = emp, Title = emp.Title });
 
             PunchInButton.Content = "Cancel";
             PunchInButton.Background = (Brush)Brushes.Red;
