@@ -107,8 +107,11 @@ namespace WPFElvoNix.RaldeLor
                     NDBManager.GetInstance().DataManager.EnableTips = clockData.enableTips;
                     NDBManager.GetInstance().DataManager.IsSiteDeleted = clockData.isSiteDeleted;
                     // Raised on every successful fetch with the current value, whether or not it
-                    // changed.
-                    OnBiometricsFlagChanged(NDBManager.GetInstance().DataManager.IsBiometricsEnabled);
+                    // changed. A fetch the dashboard starts itself has no subscriber.
+                    if (OnBiometricsFlagChanged != null)
+                    {
+                        OnBiometricsFlagChanged(NDBManager.GetInstance().DataManager.IsBiometricsEnabled);
+                    }
 
                     NDBManager.GetInstance().HandleAutoLoginFileFlag(clockData.enableStandaloneAutoLogin);
 
