@@ -169,7 +169,10 @@ namespace ElvoNixServer
                 {
                     throw new UnauthorizedAccessException("Invalid log server key.");
                 }
-                ReceivedExceptions.Add(hash);
+                lock (ReceivedExceptions)
+                {
+                    ReceivedExceptions.Add(hash);
+                }
                 return new JObject { ["success"] = true };
             }
             if (name == "doLogin" || name == "validateSSOLogin")

@@ -31,9 +31,16 @@ namespace WPFElvoNix.Tests
             HTTPHelper.getInstance().BaseUrl = Server.BaseUrl;
         }
 
-        public virtual void Dispose()
+        public void Dispose()
         {
-            Server.Stop();
+            try
+            {
+                Server.Stop();
+            }
+            catch (ObjectDisposedException)
+            {
+                // The test stopped it already.
+            }
         }
 
         /// <summary>

@@ -29,8 +29,8 @@ namespace WPFElvoNix.Helpers
         }
     
         /// <summary>
-        /// Makes the customer the selected one. With SSO the customer's own server, key and device
-        /// id come from the SSO server first; false when it gave no answer.
+        /// Makes the customer the selected one, with its avatar. With SSO the customer's own server,
+        /// key and device id come from the SSO server first; false when it gave no answer.
         /// </summary>
         public static bool SelectCustomer(JsonCustomer customer)
         {
@@ -44,6 +44,8 @@ namespace WPFElvoNix.Helpers
                 HTTPHelper.getInstance().BaseUrl = ssoResponse.RedirectUrl;
                 NDBManager.GetInstance().HwUniqueId = ssoResponse.HwUniqueId;
             }
+            // The header shows AvatarImage: the customer's downloaded image, else the bundled one.
+            customer.AvatarImage = HTTPHelper.getInstance().DownloadAvatarImage(customer.ObjUrl) ?? "pack://application:,,,/Resources/customerAvatar.png";
             NDBManager.GetInstance().DataManager.SelectedCustomer = customer;
             return true;
         }
