@@ -44,18 +44,18 @@ namespace WPFElvoNix
             scanCount = 0;
             NameTextBlock.Text = uiEmployee.Title;
             StatusTextBlock.Text = "Place the finger on the reader (scan 1 of " + ScansNeeded + ").";
-            if (enrolThread == null || !enrolThread.IsAlive)
-            {
-                enrolThread = new Thread(Enrol) { IsBackground = true };
-                enrolThread.Start();
-            }
+            // A thread of an earlier visit sees that it is no longer enrolThread and stops.
+            enrolThread = new Thread(Enrol) { IsBackground = true };
+            enrolThread.Start();
         }
 
         /// <summary>
-        /// Takes the scans, one capture a second, for as long as this screen is shown.
+        /// Takes the scans, one capture a second, while this screen is MainWindow's content and this
+        /// is the latest visit's thread.
         /// </summary>
         private void Enrol()
         {
+            var enrolee = employee;
             var readers = Reader.GetReaders();
             if (readers.Count == 0 || readers[0].Open() != Constants.ResultCode.DP_SUCCESS)
             {
@@ -63,7 +63,7 @@ namespace WPFElvoNix
                 return;
             }
             var scans = new List<Fmd>();
-            while (scans.Count < ScansNeeded && Dispatcher.Invoke(() => IsVisible))
+            while (scans.Count < ScansNeeded && Thread.CurrentThread == enrolThread && Dispatcher.Invoke(() => Parent != null))
             {
                 var capture = readers[0].Capture(1000);
                 if (capture.ResultCode != Constants.ResultCode.DP_SUCCESS)
@@ -92,12 +92,12 @@ namespace WPFElvoNix
                 return;
             }
             var templateBytes = Encoding.UTF8.GetBytes(Fmd.SerializeXml(enrolment.Data));
-            employee.FingerPrintImageBase64 = Convert.ToBase64String(templateBytes);
-            NDBManager.GetInstance().FingerPrintCache.AddTemplateToCache(employee, templateBytes);
+            enrolee.FingerPrintImageBase64 = Convert.ToBase64String(templateBytes);
+            NDBManager.GetInstance().FingerPrintCache.AddTemplateToCache(enrolee, templateBytes);
             NDBManager.GetInstance().Save();
-            logger.Debug("FINGERPRINT ENROLLED FOR " + employee.Title);
+            logger.Debug("FINGERPRINT ENROLLED FOR " + enrolee.Title);
             scanCount = 0;
-            Dispatcher.Invoke(() => OnFingerPrintRegistered(this, employee));
+            Dispatcher.Invoke(() => OnFingerPrintRegistered(this, enrolee));
         }
 
         private void ShowStatus(string text)
