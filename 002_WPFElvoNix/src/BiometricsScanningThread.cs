@@ -42,16 +42,14 @@ namespace WPFElvoNix
             {
                 logger.Error("NO FINGERPRINT READER COULD BE OPENED!");
                 reader = null;
+                return;
             }
+            // Set here rather than in Run, so a second start before Run begins sees it running.
+            IsRunning = true;
         }
 
         public void Run()
         {
-            if (reader == null)
-            {
-                return;
-            }
-            IsRunning = true;
             while (IsRunning)
             {
                 var capture = reader.Capture(-1);

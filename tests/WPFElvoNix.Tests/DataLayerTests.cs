@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using WPFElvoNix.Helpers;
 using WPFElvoNix.JSONModel;
 using WPFElvoNix.RaldeLor;
@@ -37,6 +38,17 @@ namespace WPFElvoNix.Tests
             Assert.True(NDBManager.GetInstance().IsAutoLoginEnabled);
             NDBManager.GetInstance().HandleAutoLoginFileFlag(false);
             Assert.False(NDBManager.GetInstance().IsAutoLoginEnabled);
+        }
+
+        [Fact]
+        public void DataFileHeldOpenElsewhereCountsAsLocked()
+        {
+            NDBManager.GetInstance().Save();
+            using (File.Open(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DataManager.dat"), FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                Assert.True(NDBManager.GetInstance().IsDBFilesLocked());
+            }
+            Assert.False(NDBManager.GetInstance().IsDBFilesLocked());
         }
 
         [Fact]
