@@ -150,9 +150,11 @@ namespace WPFElvoNix
             {
                 shown = clockData.missingEmpPunches;
             }
+            // The store's minute of the day, which every row's alerts are measured against.
+            var now = (long)TimeZoneInfo.ConvertTimeFromUtc(dataManager.SelectedAppSite.getServerTime(), dataManager.SelectedStoreTimeZoneInfo).TimeOfDay.TotalMinutes;
             var search = SearchTextBox.Text.Trim();
             var rows = shown.Where(emp => emp.Title != null && emp.Title.IndexOf(search, StringComparison.OrdinalIgnoreCase) >= 0)
-                .OrderBy(emp => emp.Title).Select(emp => BuildRow(emp, clockData.clockSettings ?? new JsonClockSettings())).ToList();
+                .OrderBy(emp => emp.Title).Select(emp => BuildRow(emp, clockData.clockSettings ?? new JsonClockSettings(), now)).ToList();
             EmployeesListView.ItemsSource = rows;
 
             RefreshTimer.Text = "Last Updated on " + RefreshTimeStr;
@@ -162,7 +164,7 @@ namespace WPFElvoNix
             }
         }
 
-        private static JsonUIEmployee BuildRow(JsonAlertEmployee emp, JsonClockSettings settings)
+        private static JsonUIEmployee BuildRow(JsonAlertEmployee emp, JsonClockSettings settings, long now)
         {
             var row = new JsonUIEmployee
             {
@@ -180,9 +182,6 @@ namespace WPFElvoNix
                 row.BreakHrs = "On break since " + Utils.MinutesToTimeString(emp.OpenBreak.StartTime);
             }
 
-            var local = TimeZoneInfo.ConvertTimeFromUtc(NDBManager.GetInstance().DataManager.SelectedAppSite.getServerTime(),
-                NDBManager.GetInstance().DataManager.SelectedStoreTimeZoneInfo);
-            var now = (long)local.TimeOfDay.TotalMinutes;
             // Each getter is read before its flag, since reading it sets the flag.
             var sos = emp.SosWillViolateAt;
             var sosAlert = Alert(sos, emp.isSOSViolatedOnCurrentDay, now, settings.StartMinsOffsetForSos, 0);
