@@ -29,9 +29,9 @@ namespace WPFElvoNix {
                 var directoryName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 if (directoryName != null && Directory.Exists(directoryName)) {
                     foreach (string file in Directory.GetFiles(directoryName)) {
-                        // Files whose path contains this assembly's name are kept, since the
+                        // Files whose name contains this assembly's name are kept, since the
                         // running action is loaded from one of them.
-                        if (!file.Contains(Assembly.GetAssembly(typeof (DeleteFilesCustomAction)).GetName().Name)) {
+                        if (!Path.GetFileName(file).Contains(Assembly.GetAssembly(typeof (DeleteFilesCustomAction)).GetName().Name)) {
                             SafeDeleteFile(file);
                         }
                     }

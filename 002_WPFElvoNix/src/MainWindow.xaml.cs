@@ -306,11 +306,16 @@ namespace WPFElvoNix
         private void openGenericMsgDialogBox(string msg)
         {
             // This is called from worker threads, so it marshals to the UI thread. If the window
-            // is not visible, a plain MessageBox is shown instead of the owned dialog.
+            // is not visible, a plain MessageBox is shown instead of the owned dialog. Only one
+            // message is shown at a time; messages reported while it is open are dropped.
             Dispatcher.Invoke(() =>
             {
                 if (IsVisible)
                 {
+                    if (_genericMsgDialogBox.IsVisible)
+                    {
+                        return;
+                    }
                     _genericMsgDialogBox.initializeDialog(msg);
                     _genericMsgDialogBox.Owner = this;
                     _genericMsgDialogBox.ShowDialog();
@@ -370,7 +375,8 @@ namespace WPFElvoNix
 
         /// <summary>
         /// The window is dimmed and ShowDialog blocks until OK is pressed. Only after that are the
-        /// stored data and session wiped.
+        /// stored data and session wiped. A message dialog that is already open takes this message
+        /// instead, and the data is wiped at once.
         /// </summary>
         private void openMsgBoxAndLogOut(string msg)
         {
@@ -381,7 +387,11 @@ namespace WPFElvoNix
                     _genericMsgDialogBox.initializeDialog(msg);
                     _genericMsgDialogBox.Owner = this;
                     this.Opacity = 0.6;
-                    _genericMsgDialogBox.ShowDialog();
+                    if (!_genericMsgDialogBox.IsVisible)
+                    {
+                        _genericMsgDialogBox.ShowDialog();
+                    }
+                    this.Opacity = 1;
                     deleteDataAndLogOut();
                 });
             }
@@ -580,6 +590,7 @@ namespace WPFElvoNix
                         isCancelButton = true;
 
                         HideHeaderPanelDetails();
+                        StartDashBoardTimer();
 
                     }
 
@@ -606,6 +617,7 @@ namespace WPFElvoNix
                         isCancelButton = true;
 
                         HideHeaderPanelDetails();
+                        StartDashBoardTimer();
                     }
 
                 }
@@ -663,9 +675,10 @@ namespace WPFElvoNix
                 else
                 {
                     TimeLabel.Content = TimeZoneInfo.ConvertTimeFromUtc(NDBManager.GetInstance().DataManager.SelectedAppSite.getServerTime(), curtimeZoneInfo).ToString("h:mm");
-                    // Remove(1) keeps only the first letter of the designator. For example, 13:05
-                    // store time shows "1:05" and "P, " followed by the store's Timezone text.
-                    TimeLabelAMPM.Content = TimeZoneInfo.ConvertTimeFromUtc(NDBManager.GetInstance().DataManager.SelectedAppSite.getServerTime(), curtimeZoneInfo).ToString("tt").Remove(1) + ", " + selectedStore.Timezone;
+                    // "%t" gives only the first letter of the designator, or nothing where the
+                    // culture has none. For example, 13:05 store time shows "1:05" and "P, "
+                    // followed by the store's Timezone text.
+                    TimeLabelAMPM.Content = TimeZoneInfo.ConvertTimeFromUtc(NDBManager.GetInstance().DataManager.SelectedAppSite.getServerTime(), curtimeZoneInfo).ToString("%t") + ", " + selectedStore.Timezone;
                 }
 
                 FullDateLabel.Content = TimeZoneInfo.ConvertTimeFromUtc(NDBManager.GetInstance().DataManager.SelectedAppSite.getServerTime(), curtimeZoneInfo).ToString("ddd, MMM dd,yyyy");
@@ -786,7 +799,7 @@ namespace WPFElvoNix
         void storeSelectorControl_OnStoreSelected(object sender, bool success, string msg, JsonCustomerAppSite store)
         {
             selectedStore = store;
-            selectedCustomer = NDBManager.GetInstance().DataManager.SelectedCustomer;
+            selectedCustomer = NDBManager.GetInstance().DataManager.SelectedCustomer ?? selectedCustomer;
             HeaderGrid.Visibility = Visibility.Visible;
 
 
@@ -1275,6 +1288,7 @@ namespace WPFElvoNix
         {
             // The previous idle timer is stopped before it is replaced, so only the newest timer
             // can send the screen back.
+            var isFirstStart = idleTimer == null;
             if (idleTimer != null)
             {
                 if (idleTimer.IsEnabled)
@@ -1296,6 +1310,12 @@ namespace WPFElvoNix
                 goToDashBoard();
             };
             idleTimer.Start();
+
+            // The handler below reads the field, so it is added on the first call only.
+            if (!isFirstStart)
+            {
+                return;
+            }
 
             // Subscribe to Idle screen.
 

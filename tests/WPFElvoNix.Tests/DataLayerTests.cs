@@ -1,5 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Threading;
+using Newtonsoft.Json;
 using WPFElvoNix.Helpers;
 using WPFElvoNix.JSONModel;
 using WPFElvoNix.RaldeLor;
@@ -57,6 +60,23 @@ namespace WPFElvoNix.Tests
             Assert.Equal(TimeSpan.FromHours(-5), Utils.JavaTimeZoneToTimeZoneInfo("America/New_York").GetUtcOffset(new DateTime(2026, 1, 15)));
             Assert.Equal(TimeSpan.FromHours(-7), Utils.JavaTimeZoneToTimeZoneInfo("America/Los_Angeles").GetUtcOffset(new DateTime(2026, 7, 15)));
             Assert.Equal(TimeZoneInfo.Utc, Utils.JavaTimeZoneToTimeZoneInfo("Mars/Olympus_Mons"));
+        }
+
+        [Fact]
+        public void BusinessDateWrittenUnderAnotherCultureReadsBack()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                NDBManager.GetInstance().DataManager.SelectedAppSite = new JsonCustomerAppSite { FullTimeZone = "America/New_York" };
+                var json = JsonConvert.SerializeObject(new JsonAlertEmployee { BusiDate = new DateTime(2026, 1, 8) });
+                Assert.Equal(new DateTime(2026, 1, 8), JsonConvert.DeserializeObject<JsonAlertEmployee>(json).BusiDate);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         /// <summary>

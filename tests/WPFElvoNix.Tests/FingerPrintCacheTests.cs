@@ -78,6 +78,39 @@ namespace WPFElvoNix.Tests
         }
 
         [Fact]
+        public void EnrolmentsBeforeASyncKeepOneDetailPerEmployee()
+        {
+            LogInAndSelect(10, 1001);
+            Fmd enrolled, other;
+            Enrol(101, new byte[] { 1, 2, 3, 4 }, out enrolled);
+            Enrol(101, new byte[] { 200, 201, 202, 203 }, out enrolled);
+            Enrol(102, new byte[] { 9, 8, 7 }, out other);
+
+            var details = CachedDetails(NDBManager.GetInstance().FingerPrintCache);
+            var first = details.Single(entry => entry.Value.PrimaryKey == 101).Key;
+            Assert.Equal(2, first.SaveNo);
+            Assert.Equal(0, Comparison.Compare(Fmd.DeserializeXml(Utils.BytesToXml(first.FingerData)), 0, enrolled, 0).Score);
+            var second = details.Single(entry => entry.Value.PrimaryKey == 102).Key;
+            Assert.NotEqual(first.PrimaryKey, second.PrimaryKey);
+        }
+
+        [Fact]
+        public void SyncLoadsTheOtherTemplatesWhenAnEmployeeIsNotCached()
+        {
+            LogInAndSelect(10, 1001);
+            Fmd enrolled;
+            Enrol(101, new byte[] { 1, 2, 3, 4 }, out enrolled);
+            Enrol(102, new byte[] { 9, 8, 7 }, out enrolled);
+            var reply = RIBHttpHelper.GetInstance().getUpdatedBiometricDetailOnDevice(new List<long> { 101, 102 });
+            NDBManager.GetInstance().DataManager.AllEmployeesCache.Remove(101);
+
+            var cache = NDBManager.GetInstance().FingerPrintCache;
+            cache.setupdatedFingerData(reply);
+            Assert.False(cache.DoesEmployeeHaveFingerPrint(new JsonAlertEmployee { PrimaryKey = 101 }));
+            Assert.True(cache.DoesEmployeeHaveFingerPrint(new JsonAlertEmployee { PrimaryKey = 102 }));
+        }
+
+        [Fact]
         public void DeletedDetailLeavesTheEmployeeWithoutAPrint()
         {
             LogInAndSelect(10, 1001);

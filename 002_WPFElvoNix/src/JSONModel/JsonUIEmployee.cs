@@ -848,8 +848,7 @@ namespace WPFElvoNix.JSONModel
 
         /// <summary>
         /// Two rows are equal when their wrapped employees have the same PrimaryKey. It throws if
-        /// either row's JsonEmployee is null. GetHashCode is not overridden, so hash-based
-        /// collections will not group equal rows.
+        /// either row's JsonEmployee is null. GetHashCode follows the same PrimaryKey.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -859,6 +858,11 @@ namespace WPFElvoNix.JSONModel
                 return false;
             }
             return this.JsonEmployee.PrimaryKey.Equals(uiEmployee.JsonEmployee.PrimaryKey);
+        }
+
+        public override int GetHashCode()
+        {
+            return this.JsonEmployee.PrimaryKey.GetHashCode();
         }
     }
 }

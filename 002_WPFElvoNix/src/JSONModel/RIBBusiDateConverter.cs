@@ -19,9 +19,8 @@ namespace WPFElvoNix.JSONModel
 
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
-            // Formats with the current culture. On a system whose date separator is not "/", the
-            // output may not match what ReadJson expects.
-            writer.WriteValue(((DateTime)value).ToString("MM/dd/yyyy"));
+            // Formats with the invariant culture, as ReadJson parses it.
+            writer.WriteValue(((DateTime)value).ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture));
         }
     }
 }

@@ -88,14 +88,13 @@ namespace WPFElvoNix.RaldeLor
                                 if (alertEmployee.PrimaryKey == emp.PrimaryKey)
                                 {
                                     biometricsCache.Remove(key);
-                                    // The service call replaces biometricDetail with the returned
-                                    // detail, so the local template bytes have to be set on it
-                                    // again below.
-                                    biometricDetail 
+                                    // The service call returns the updated detail, so the local
+                                    // template bytes have to be set on it again below.
+                                    var updatedDetail 
                                         = RIBHttpHelper.GetInstance().updateBiometricDetail(NDBManager.GetInstance().FingerPrintCache.FingetPrintDetail[emp.PrimaryKey],
                                         emp.FingerPrintImageBase64);
-                                    biometricDetail.FingerData = templateBytes;
-                                    biometricsCache.Add(biometricDetail , emp);
+                                    updatedDetail.FingerData = templateBytes;
+                                    biometricsCache.Add(updatedDetail , emp);
                                     // Leaving the loop straight after Remove/Add stops the key
                                     // enumeration from advancing over a dictionary that has just
                                     // changed.
@@ -117,6 +116,7 @@ namespace WPFElvoNix.RaldeLor
                             var temp = RIBHttpHelper.GetInstance().createBiometricDetail(emp.PrimaryKey, emp.FingerPrintImageBase64);
                             temp.FingerData = templateBytes;
                             biometricsCache.Add(temp, emp);
+                            NDBManager.GetInstance().FingerPrintCache.FingetPrintDetail[emp.PrimaryKey] = temp.PrimaryKey;
                         }
                     }
                 }
@@ -157,17 +157,20 @@ namespace WPFElvoNix.RaldeLor
         /// <returns>true - if the Fingerprint is deleted sucessfully</returns>
         public Boolean DeleteBioMetricDetail(Int64 detailPk)
         {
-            foreach (var key in biometricsCache.Keys)
+            lock (lockObject)
             {
-                if (key.PrimaryKey.Equals(detailPk))
+                foreach (var key in biometricsCache.Keys)
                 {
-                    // Returning at once after Remove keeps the key enumeration from advancing over
-                    // the changed dictionary.
-                    biometricsCache.Remove(key);
-                    return true;
+                    if (key.PrimaryKey.Equals(detailPk))
+                    {
+                        // Returning at once after Remove keeps the key enumeration from advancing
+                        // over the changed dictionary.
+                        biometricsCache.Remove(key);
+                        return true;
+                    }
                 }
+                return false;
             }
-            return false;
         }
 
         /// <summary>
@@ -203,16 +206,15 @@ namespace WPFElvoNix.RaldeLor
                             }
                         }
 
-                        if (!isExistEmp)
+                        // An employee missing from AllEmployeesCache has no one to match, so its
+                        // template is skipped and the rest still load.
+                        if (!isExistEmp && NDBManager.GetInstance().DataManager.AllEmployeesCache.ContainsKey(key))
                         {
                             // The Base64 text is decoded once here and then cleared, so the detail
                             // keeps only the raw bytes that matching reads.
                             byte[] tempbyte = Convert.FromBase64String(dict[key].FingerDataBase64);
                             dict[key].FingerData = tempbyte;
                             dict[key].FingerDataBase64 = null;
-                            // The AllEmployeesCache indexer throws when the employee is missing.
-                            // The empty catch below then stops loading the remaining entries
-                            // without logging.
                             biometricsCache.Add(dict[key], NDBManager.GetInstance().DataManager.AllEmployeesCache[key]);
                             // Add throws on a repeated employee key. The dictionary was cleared
                             // above and dict keys are unique, so each key arrives only once.
@@ -221,8 +223,9 @@ namespace WPFElvoNix.RaldeLor
 
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    logger.Error("Error loading the templates into the Cache", ex);
                 }
             }
         } 
@@ -236,13 +239,13 @@ namespace WPFElvoNix.RaldeLor
         {
             // The list is only created when the duplicate setting is on. Every later use is
             // guarded by the same setting.
-            if (WPFElvoNixSetup.GetInstance().showEmpWithDuplicateFingerPrint)
-            {
-                empListWithMathcingFingerPrint = new List<JsonAlertEmployee>();
-            }
-
             lock (lockObject)
             {
+                if (WPFElvoNixSetup.GetInstance().showEmpWithDuplicateFingerPrint)
+                {
+                    empListWithMathcingFingerPrint = new List<JsonAlertEmployee>();
+                }
+
                 logger.Debug("BEGIN BLOB MEMORY SEARCH!");
                 try
                 {
