@@ -510,7 +510,10 @@ namespace ElvoNixServer
             var bytes = File.ReadAllBytes(file);
             if (file.EndsWith(".json"))
             {
-                bytes = Encoding.UTF8.GetBytes(Encoding.UTF8.GetString(bytes).Replace("{server}", BaseUrl));
+                // {sha256} is the hash of the update's zip beside the file, as the updater checks it.
+                var zip = Path.Combine(Path.GetDirectoryName(file), "update.zip");
+                var zipHash = File.Exists(zip) ? string.Concat(SHA256.Create().ComputeHash(File.ReadAllBytes(zip)).Select(b => b.ToString("x2"))) : string.Empty;
+                bytes = Encoding.UTF8.GetBytes(Encoding.UTF8.GetString(bytes).Replace("{server}", BaseUrl).Replace("{sha256}", zipHash));
             }
             context.Response.StatusCode = 200;
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);

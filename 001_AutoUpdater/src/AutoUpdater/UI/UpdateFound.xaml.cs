@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Net;
+using System.Security.Cryptography;
 using System.Threading;
 using System.Windows;
 using System.Windows.Media.Animation;
@@ -103,11 +104,29 @@ namespace AutoUpdater.UI
             updateZipFile = downloadDir.FullName + "/" + fileName;
             WebClient client = new WebClient();
             client.DownloadFile(new Uri(platformPath), updateZipFile);
+            // The archive is used only when its SHA-256 is the one the update names.
+            using (var stream = File.OpenRead(updateZipFile))
+            using (var sha = SHA256.Create())
+            {
+                var hash = BitConverter.ToString(sha.ComputeHash(stream)).Replace("-", string.Empty);
+                if (!hash.Equals(autoUpdateObject.sha256Hash, StringComparison.OrdinalIgnoreCase))
+                {
+                    throw new InvalidDataException("The SHA-256 of " + fileName + " is not the update's");
+                }
+            }
             isDownloaded = true;
         }
 
         private void backgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                logger.Error("Error Downloading Update!", e.Error);
+                MainContent.Content = new ErrorPage(e.Error.ToString());
+                PleaseWaitDialog.Visibility = Visibility.Collapsed;
+                RemindMeLaterTextBlock.Visibility = autoUpdateObject.isRequiredUpdate ? Visibility.Hidden : Visibility.Visible;
+                return;
+            }
             MainContent.Content = new ReleaseReady();
             ButtonTextBlock.Text = "Apply Update";
             PleaseWaitDialog.Visibility = Visibility.Collapsed;
@@ -120,7 +139,10 @@ namespace AutoUpdater.UI
         /// </summary>
         private void ApplyUpgrade()
         {
-            ExtractZipFile(new FileInfo(updateZipFile));
+            if (!ExtractZipFile(new FileInfo(updateZipFile)))
+            {
+                return;
+            }
             //Cleanup 
             new FileInfo(updateZipFile).Delete();
             if (autoUpdateObject.updateType.ToUpper().Equals("PATCH"))
@@ -129,8 +151,8 @@ namespace AutoUpdater.UI
                 return;
             }
             if (autoUpdateObject.updateType.ToUpper().Equals("SETUP")
-                || autoUpdateObject.setupFileName!=string.Empty
-                || autoUpdateObject.setupFileNameX86 != string.Empty)
+                || !string.IsNullOrEmpty(autoUpdateObject.setupFileName)
+                || !string.IsNullOrEmpty(autoUpdateObject.setupFileNameX86))
             {
                 LunchSetupFile();
                 return;
@@ -168,7 +190,7 @@ namespace AutoUpdater.UI
             logger.Error("Could not find "+setup.FullName + " Please Close the Application and launch the Setup File Manually!");
         }
 
-        private void ExtractZipFile(FileInfo zFile)
+        private bool ExtractZipFile(FileInfo zFile)
         {
             try
             {
@@ -176,10 +198,13 @@ namespace AutoUpdater.UI
                 {
                     archive.ExtractToDirectory(zFile.Directory.FullName);
                 }
+                return true;
             }
             catch (Exception e)
             {
                 logger.Error(e.ToString);
+                MainContent.Content = new ErrorPage(e.ToString());
+                return false;
             }
           
 
@@ -237,9 +262,9 @@ namespace AutoUpdater.UI
 
                 foreach (FileInfo fileInfo in files)
                 {
+                    String backupFile = String.Empty;
                     try
                     {
-                        String backupFile = String.Empty;
                         
                         logger.Debug("UPDATING FILE: " + fileInfo.Name);
 
@@ -266,7 +291,19 @@ namespace AutoUpdater.UI
                     catch (Exception e)
                     {
                         logger.Error("ERROR COPYING FILE! :" + fileInfo.Name, e);
+                        // A file that could not be replaced gets its backup back.
+                        if (backupFile != String.Empty && !File.Exists(Path.ChangeExtension(backupFile, null)))
+                        {
+                            File.Move(backupFile, Path.ChangeExtension(backupFile, null));
+                        }
                     }
+                }
+
+                // Without the program among the copied files, its backup is put back.
+                if (!File.Exists(currentProcName))
+                {
+                    File.Move(backupProcName, currentProcName);
+                    throw new FileNotFoundException("The update did not replace " + currentProcName);
                 }
 
                 logger.Debug("NOW TRYING TO SPAWN NEW PROCESS!!!!!");
@@ -281,6 +318,7 @@ namespace AutoUpdater.UI
             catch (Exception e)
             {
                 logger.Error(e.ToString);
+                MainContent.Content = new ErrorPage(e.ToString());
             }
         }
 
