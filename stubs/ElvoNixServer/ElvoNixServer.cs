@@ -487,9 +487,14 @@ namespace ElvoNixServer
 
         public static string Sha256(string text)
         {
+            return Sha256(Encoding.UTF8.GetBytes(text));
+        }
+
+        private static string Sha256(byte[] bytes)
+        {
             using (var sha = SHA256.Create())
             {
-                return string.Concat(sha.ComputeHash(Encoding.UTF8.GetBytes(text)).Select(b => b.ToString("x2")));
+                return string.Concat(sha.ComputeHash(bytes).Select(b => b.ToString("x2")));
             }
         }
 
@@ -512,7 +517,7 @@ namespace ElvoNixServer
             {
                 // {sha256} is the hash of the update's zip beside the file, as the updater checks it.
                 var zip = Path.Combine(Path.GetDirectoryName(file), "update.zip");
-                var zipHash = File.Exists(zip) ? string.Concat(SHA256.Create().ComputeHash(File.ReadAllBytes(zip)).Select(b => b.ToString("x2"))) : string.Empty;
+                var zipHash = File.Exists(zip) ? Sha256(File.ReadAllBytes(zip)) : string.Empty;
                 bytes = Encoding.UTF8.GetBytes(Encoding.UTF8.GetString(bytes).Replace("{server}", BaseUrl).Replace("{sha256}", zipHash));
             }
             context.Response.StatusCode = 200;
