@@ -12,7 +12,7 @@ namespace WPFElvoNix
     {
         public TextBox InputBox;
         public PasswordBox passwordBox;
-        bool isPasswrodField;
+        bool isPasswordField;
         UserControl control;
         public CustomKeyBoard()
         {
@@ -39,23 +39,19 @@ namespace WPFElvoNix
             this.control = control;
             if (sender is PasswordBox)
             {
-                this.isPasswrodField = true;
+                this.isPasswordField = true;
                 this.passwordBox = sender as PasswordBox;
             }
             else if (sender is TextBox)
             {
-                this.isPasswrodField = false;
+                this.isPasswordField = false;
                 this.InputBox = sender as TextBox;
             }
         }
 
-        /// <summary>
-        /// Handler names are offset from the digits they type. Button_Click types "1" and
-        /// Button_Click_9 types "0", matching the bindings in the XAML.
-        /// </summary>
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void Digit1Button_Click(object sender, RoutedEventArgs e)
         {
-            if (this.isPasswrodField)
+            if (this.isPasswordField)
             {
                 // PasswordBox has no Text property, so the whole Password string is replaced with
                 // one digit appended.
@@ -65,9 +61,9 @@ namespace WPFElvoNix
             this.InputBox.Text += "1";
         }
 
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void Digit2Button_Click(object sender, RoutedEventArgs e)
         {
-            if (this.isPasswrodField)
+            if (this.isPasswordField)
             {
                 this.passwordBox.Password += "2";
                 return;
@@ -75,9 +71,9 @@ namespace WPFElvoNix
             this.InputBox.Text += "2";
         }
 
-        private void Button_Click_2(object sender, RoutedEventArgs e)
+        private void Digit3Button_Click(object sender, RoutedEventArgs e)
         {
-            if (this.isPasswrodField)
+            if (this.isPasswordField)
             {
                 this.passwordBox.Password += "3";
                 return;
@@ -85,9 +81,9 @@ namespace WPFElvoNix
             this.InputBox.Text += "3";
         }
 
-        private void Button_Click_3(object sender, RoutedEventArgs e)
+        private void Digit4Button_Click(object sender, RoutedEventArgs e)
         {
-            if (this.isPasswrodField)
+            if (this.isPasswordField)
             {
                 this.passwordBox.Password += "4";
                 return;
@@ -95,9 +91,9 @@ namespace WPFElvoNix
             this.InputBox.Text += "4";
         }
 
-        private void Button_Click_4(object sender, RoutedEventArgs e)
+        private void Digit5Button_Click(object sender, RoutedEventArgs e)
         {
-            if (this.isPasswrodField)
+            if (this.isPasswordField)
             {
                 this.passwordBox.Password += "5";
                 return;
@@ -105,9 +101,9 @@ namespace WPFElvoNix
             this.InputBox.Text += "5";
         }
 
-        private void Button_Click_5(object sender, RoutedEventArgs e)
+        private void Digit6Button_Click(object sender, RoutedEventArgs e)
         {
-            if (this.isPasswrodField)
+            if (this.isPasswordField)
             {
                 this.passwordBox.Password += "6";
                 return;
@@ -115,9 +111,9 @@ namespace WPFElvoNix
             this.InputBox.Text += "6";
         }
 
-        private void Button_Click_6(object sender, RoutedEventArgs e)
+        private void Digit7Button_Click(object sender, RoutedEventArgs e)
         {
-            if (this.isPasswrodField)
+            if (this.isPasswordField)
             {
                 this.passwordBox.Password += "7";
                 return;
@@ -125,9 +121,9 @@ namespace WPFElvoNix
             this.InputBox.Text += "7";
         }
 
-        private void Button_Click_7(object sender, RoutedEventArgs e)
+        private void Digit8Button_Click(object sender, RoutedEventArgs e)
         {
-            if (this.isPasswrodField)
+            if (this.isPasswordField)
             {
                 this.passwordBox.Password += "8";
                 return;
@@ -135,9 +131,9 @@ namespace WPFElvoNix
             this.InputBox.Text += "8";
         }
 
-        private void Button_Click_8(object sender, RoutedEventArgs e)
+        private void Digit9Button_Click(object sender, RoutedEventArgs e)
         {
-            if (this.isPasswrodField)
+            if (this.isPasswordField)
             {
                 this.passwordBox.Password += "9";
                 return;
@@ -145,9 +141,9 @@ namespace WPFElvoNix
             this.InputBox.Text += "9";
         }
 
-        private void Button_Click_9(object sender, RoutedEventArgs e)
+        private void Digit0Button_Click(object sender, RoutedEventArgs e)
         {
-            if (this.isPasswrodField)
+            if (this.isPasswordField)
             {
                 this.passwordBox.Password += "0";
                 return;
@@ -159,7 +155,7 @@ namespace WPFElvoNix
         /// The Enter button is passed on as sender to the login screen's own handler. Any control
         /// that is not EmployeePinLogin or AdminAuthentication gets nothing.
         /// </summary>
-        private void Button_Click_10(object sender, RoutedEventArgs e)
+        private void EnterButton_Click(object sender, RoutedEventArgs e)
         {
             if (this.control is EmployeePinLogin)
             {
@@ -177,7 +173,7 @@ namespace WPFElvoNix
             // Read, trim and write back through the same flag, so the character is removed from
             // whichever field initData chose last.
             string text = null;
-            if (this.isPasswrodField)
+            if (this.isPasswordField)
             {
                 text = this.passwordBox.Password;
             }
@@ -191,7 +187,7 @@ namespace WPFElvoNix
             {
                 text = text.Remove(text.Length - 1);
             }
-            if (this.isPasswrodField)
+            if (this.isPasswordField)
             {
                 this.passwordBox.Password = text;
                 return;

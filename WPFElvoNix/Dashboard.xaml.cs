@@ -202,7 +202,7 @@ namespace WPFElvoNix
             var acaAlert = Alert(aca, emp.isACAViolatedOnCurrentDay, now, settings.AcaApproachingMins, settings.AcaDangPeriodMins);
             row.AcaIconName = acaAlert.Item1; row.AcaIconColor = acaAlert.Item2; row.AcaCounter = acaAlert.Item3; row.IsAcaCounter = acaAlert.Item4; row.AcaAlarmLevel = acaAlert.Item5;
             var projOtAlert = Alert(emp.ProjOtWillViolateAt, false, now, settings.ProjOtDangerMins, settings.ProjOtDangerMins);
-            row.ProjOtIconName = projOtAlert.Item1; row.ProOtIconColor = projOtAlert.Item2; row.ProjOtCounter = projOtAlert.Item3; row.IsProjOtCounter = projOtAlert.Item4; row.ProjOtAlarmLevel = projOtAlert.Item5;
+            row.ProjOtIconName = projOtAlert.Item1; row.ProjOtIconColor = projOtAlert.Item2; row.ProjOtCounter = projOtAlert.Item3; row.IsProjOtCounter = projOtAlert.Item4; row.ProjOtAlarmLevel = projOtAlert.Item5;
             var projAcaAlert = Alert(emp.ProjAcaWillViolateAt, false, now, settings.ProjAcaDangerMins, settings.ProjAcaDangerMins);
             row.ProjAcaIconName = projAcaAlert.Item1; row.ProjAcaIconColor = projAcaAlert.Item2; row.ProjAcaCounter = projAcaAlert.Item3; row.IsProjAcaCounter = projAcaAlert.Item4; row.ProjAcaAlarmLevel = projAcaAlert.Item5;
             return row;

@@ -34,7 +34,7 @@ namespace WPFElvoNix
             MsgTxtBox.Text = msg;
         }
 
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void RetryButton_Click(object sender, RoutedEventArgs e)
         {
             MainWindow.dashboard.PleaseWaitDialog.Visibility = Visibility.Visible;
             Hide();

@@ -65,7 +65,7 @@ namespace WPFElvoNix.JSONModel
         private bool isEosCounter;
         private int eosAlarmLevel;
         private string projOtIconName = FontAwesomeConstants.FA_CIRCLE;
-        private string proOtIconColor = "#888";
+        private string projOtIconColor = "#888";
         private int projOtCounter;
         private bool isProjOtCounter;
         private int projOtAlarmLevel;
@@ -686,19 +686,16 @@ namespace WPFElvoNix.JSONModel
             }
         }
 
-        /// <summary>
-        /// The property name ProOtIconColor, without the j, must match any binding that uses it.
-        /// </summary>
-        public string ProOtIconColor
+        public string ProjOtIconColor
         {
             get
             {
-                return proOtIconColor;
+                return projOtIconColor;
             }
 
             set
             {
-                proOtIconColor = value;
+                projOtIconColor = value;
             }
         }
 

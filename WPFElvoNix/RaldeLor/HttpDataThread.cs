@@ -123,9 +123,9 @@ namespace WPFElvoNix.RaldeLor
                         // refresh.
                         if (NDBManager.GetInstance().DataManager.AllEmployeesCache.ContainsKey(jsonAlertEmployee.PrimaryKey))
                         {
-                            var jsonAlertEmployee1 =
+                            var cachedEmployee =
                                 NDBManager.GetInstance().DataManager.AllEmployeesCache[jsonAlertEmployee.PrimaryKey];
-                            if (jsonAlertEmployee1.SaveNo != jsonAlertEmployee.SaveNo)
+                            if (cachedEmployee.SaveNo != jsonAlertEmployee.SaveNo)
                             {
                                 NDBManager.GetInstance()
                                     .FingerPrintCache.UpdatedBiometricEmpList.Add(jsonAlertEmployee.PrimaryKey);
@@ -147,9 +147,9 @@ namespace WPFElvoNix.RaldeLor
                     {
                         if (NDBManager.GetInstance().DataManager.AllEmployeesCache.ContainsKey(jsonAlertEmployee.PrimaryKey))
                         {
-                            var jsonAlertEmployee1 =
+                            var cachedEmployee =
                                 NDBManager.GetInstance().DataManager.AllEmployeesCache[jsonAlertEmployee.PrimaryKey];
-                            if (jsonAlertEmployee1.SaveNo != jsonAlertEmployee.SaveNo)
+                            if (cachedEmployee.SaveNo != jsonAlertEmployee.SaveNo)
                             {
                                 NDBManager.GetInstance()
                                     .FingerPrintCache.UpdatedBiometricEmpList.Add(jsonAlertEmployee.PrimaryKey);
@@ -169,9 +169,9 @@ namespace WPFElvoNix.RaldeLor
                     {
                         if (NDBManager.GetInstance().DataManager.AllEmployeesCache.ContainsKey(jsonAlertEmployee.PrimaryKey))
                         {
-                            var jsonAlertEmployee1 =
+                            var cachedEmployee =
                                 NDBManager.GetInstance().DataManager.AllEmployeesCache[jsonAlertEmployee.PrimaryKey];
-                            if (jsonAlertEmployee1.SaveNo != jsonAlertEmployee.SaveNo)
+                            if (cachedEmployee.SaveNo != jsonAlertEmployee.SaveNo)
                             {
                                 NDBManager.GetInstance()
                                     .FingerPrintCache.UpdatedBiometricEmpList.Add(jsonAlertEmployee.PrimaryKey);
@@ -289,8 +289,8 @@ namespace WPFElvoNix.RaldeLor
             {
                 employeeList.Add(s);
             }
-            var sd = RIBHttpHelper.GetInstance().getUpdatedBiometricDetailOnDevice(employeeList);
-            NDBManager.GetInstance().FingerPrintCache.setupdatedFingerData(sd);
+            var updatedDetails = RIBHttpHelper.GetInstance().getUpdatedBiometricDetailOnDevice(employeeList);
+            NDBManager.GetInstance().FingerPrintCache.setupdatedFingerData(updatedDetails);
         }
 
         /// <summary>

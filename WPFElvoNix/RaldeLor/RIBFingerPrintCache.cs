@@ -113,10 +113,10 @@ namespace WPFElvoNix.RaldeLor
                         {
                             // The detail created by the service becomes the cache key, carrying
                             // the template bytes that were passed in.
-                            var temp = RIBHttpHelper.GetInstance().createBiometricDetail(emp.PrimaryKey, emp.FingerPrintImageBase64);
-                            temp.FingerData = templateBytes;
-                            biometricsCache.Add(temp, emp);
-                            NDBManager.GetInstance().FingerPrintCache.FingetPrintDetail[emp.PrimaryKey] = temp.PrimaryKey;
+                            var createdDetail = RIBHttpHelper.GetInstance().createBiometricDetail(emp.PrimaryKey, emp.FingerPrintImageBase64);
+                            createdDetail.FingerData = templateBytes;
+                            biometricsCache.Add(createdDetail, emp);
+                            NDBManager.GetInstance().FingerPrintCache.FingetPrintDetail[emp.PrimaryKey] = createdDetail.PrimaryKey;
                         }
                     }
                 }
@@ -193,14 +193,14 @@ namespace WPFElvoNix.RaldeLor
                         isExistEmp = false;
                         foreach (var empKey in biometricsCache.Keys)
                         {
-                            JsonAlertEmployee alertEmployeeDetapk =  biometricsCache[empKey];
-                            if (alertEmployeeDetapk.PrimaryKey == key)
+                            JsonAlertEmployee cachedEmployee =  biometricsCache[empKey];
+                            if (cachedEmployee.PrimaryKey == key)
                             {
                                 biometricsCache.Remove(empKey);
-                                byte[] tempbyte = Convert.FromBase64String(dict[key].FingerDataBase64);
-                                dict[key].FingerData = tempbyte;
+                                byte[] fingerData = Convert.FromBase64String(dict[key].FingerDataBase64);
+                                dict[key].FingerData = fingerData;
                                 dict[key].FingerDataBase64 = null;
-                                biometricsCache.Add(dict[key], alertEmployeeDetapk);
+                                biometricsCache.Add(dict[key], cachedEmployee);
                                 NDBManager.GetInstance().FingerPrintCache.FingetPrintDetail[key] = dict[key].PrimaryKey;
                                 isExistEmp = true;
                             }
@@ -212,8 +212,8 @@ namespace WPFElvoNix.RaldeLor
                         {
                             // The Base64 text is decoded once here and then cleared, so the detail
                             // keeps only the raw bytes that matching reads.
-                            byte[] tempbyte = Convert.FromBase64String(dict[key].FingerDataBase64);
-                            dict[key].FingerData = tempbyte;
+                            byte[] fingerData = Convert.FromBase64String(dict[key].FingerDataBase64);
+                            dict[key].FingerData = fingerData;
                             dict[key].FingerDataBase64 = null;
                             biometricsCache.Add(dict[key], NDBManager.GetInstance().DataManager.AllEmployeesCache[key]);
                             // Add throws on a repeated employee key. The dictionary was cleared

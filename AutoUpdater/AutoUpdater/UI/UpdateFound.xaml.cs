@@ -154,7 +154,7 @@ namespace AutoUpdater.UI
                 || !string.IsNullOrEmpty(autoUpdateObject.setupFileName)
                 || !string.IsNullOrEmpty(autoUpdateObject.setupFileNameX86))
             {
-                LunchSetupFile();
+                LaunchSetupFile();
                 return;
             }
 
@@ -163,9 +163,9 @@ namespace AutoUpdater.UI
 
         /// <summary>
         /// In Case Update type is setup.exe
-        /// the lunch setup.exe and kill current process
+        /// launch setup.exe and kill current process
         /// </summary>
-        private void LunchSetupFile()
+        private void LaunchSetupFile()
         {
             var platformFileName = System.Environment.Is64BitOperatingSystem
                 ? autoUpdateObject.setupFileName
