@@ -202,7 +202,6 @@ namespace WPFElvoNix
                             if (selectedCustomer != null)
                             {
                                 CorpIdTextBlock.Text = selectedCustomer.OrgName;
-                                var sourceConvert = new ImageSourceConverter();
                                 AvatarImg = selectedCustomer.AvatarImage;
                                 OnPropertyChanged("AvatarImg");
                             }
@@ -450,7 +449,7 @@ namespace WPFElvoNix
             clockInOut.InitData(adminEmployee.PrimaryKey);
 
             PunchInButton.Content = "Cancel";
-            PunchInButton.Background = (Brush)Brushes.Red;
+            PunchInButton.Background = Brushes.Red;
 
             isCancelButton = true;
         }
@@ -464,7 +463,7 @@ namespace WPFElvoNix
             bioRegister.initializeForSelectedUser(emp);
 
             PunchInButton.Content = "Cancel";
-            PunchInButton.Background = (Brush)Brushes.Red;
+            PunchInButton.Background = Brushes.Red;
 
             isCancelButton = true;
             StartDashBoardTimer();
@@ -585,7 +584,7 @@ namespace WPFElvoNix
                         MainContent.Content = adminSelection;
                         adminSelection.initialize(alertEmp);
                         PunchInButton.Content = "Cancel";
-                        PunchInButton.Background = (Brush)Brushes.Red;
+                        PunchInButton.Background = Brushes.Red;
 
                         isCancelButton = true;
 
@@ -611,7 +610,7 @@ namespace WPFElvoNix
                         clockInOut.InitData(alertEmp.PrimaryKey);
 
                         PunchInButton.Content = "Cancel";
-                        PunchInButton.Background = (Brush)Brushes.Red;
+                        PunchInButton.Background = Brushes.Red;
 
 
                         isCancelButton = true;
@@ -630,7 +629,7 @@ namespace WPFElvoNix
             StopScannerThread();
             adminDash.initializeDataForStore(selectedStore);
             PunchInButton.Content = "Cancel";
-            PunchInButton.Background = (Brush)Brushes.Red;
+            PunchInButton.Background = Brushes.Red;
             isCancelButton = true;
             StartDashBoardTimer();
         }
@@ -642,7 +641,7 @@ namespace WPFElvoNix
             bioRegister.initializeForSelectedUser(new JsonUIEmployee { JsonEmployee = emp, Title = emp.Title });
 
             PunchInButton.Content = "Cancel";
-            PunchInButton.Background = (Brush)Brushes.Red;
+            PunchInButton.Background = Brushes.Red;
 
             isCancelButton = true;
             StartDashBoardTimer();
@@ -813,14 +812,12 @@ namespace WPFElvoNix
             if (selectedCustomer != null)
             {
                 CorpIdTextBlock.Text = selectedCustomer.OrgName;
-                var sourceConvert = new ImageSourceConverter();
                 AvatarImg = selectedCustomer.AvatarImage;
                 OnPropertyChanged("AvatarImg");
             }
             else
             {
                 CorpIdTextBlock.Text = NDBManager.GetInstance().DataManager.SelectedCustomer.OrgName;
-                var sourceConvert = new ImageSourceConverter();
                 AvatarImg = NDBManager.GetInstance().DataManager.SelectedCustomer.AvatarImage;
                 OnPropertyChanged("AvatarImg");
             }
@@ -928,7 +925,7 @@ namespace WPFElvoNix
             clockInOut.InitData(pinResponse.EmpPk);
 
             PunchInButton.Content = "Cancel";
-            PunchInButton.Background = (Brush)Brushes.Red;
+            PunchInButton.Background = Brushes.Red;
             isCancelButton = true;
         }
 
@@ -954,7 +951,7 @@ namespace WPFElvoNix
                 MainContent.Content = _employeePinLogin;
 
                 PunchInButton.Content = "Cancel";
-                PunchInButton.Background = (Brush)Brushes.Red;
+                PunchInButton.Background = Brushes.Red;
 
                 isCancelButton = true;
 
@@ -993,7 +990,7 @@ namespace WPFElvoNix
             MainContent.Content = _employeePinLogin;
 
             PunchInButton.Content = "Cancel";
-            PunchInButton.Background = (Brush)Brushes.Red;
+            PunchInButton.Background = Brushes.Red;
 
             isCancelButton = true;
 
@@ -1099,7 +1096,7 @@ namespace WPFElvoNix
             adminAuth.InitializeData(selectedStore);
             PunchInButton.Visibility = Visibility.Visible;
             PunchInButton.Content = "Cancel";
-            PunchInButton.Background = (Brush)Brushes.Red;
+            PunchInButton.Background = Brushes.Red;
 
             isCancelButton = true;
             HideHeaderPanelDetails();
@@ -1131,7 +1128,7 @@ namespace WPFElvoNix
             StopScannerThread();
             adminDash.initializeDataForStore(selectedStore);
             PunchInButton.Content = "Cancel";
-            PunchInButton.Background = (Brush)Brushes.Red;
+            PunchInButton.Background = Brushes.Red;
             isCancelButton = true;
             ShowHeaderPanelDetails();
             SettingsButtons.Visibility = Visibility.Hidden;
@@ -1150,7 +1147,7 @@ namespace WPFElvoNix
             }
             MainContent.Content = adminSelection;
             PunchInButton.Content = "Cancel";
-            PunchInButton.Background = (Brush)Brushes.Red;
+            PunchInButton.Background = Brushes.Red;
 
             isCancelButton = true;
             HideHeaderPanelDetails();

@@ -401,8 +401,6 @@ namespace WPFElvoNix.JSONModel {
 
         public long CalculateHrsOnMinor(long minutes, ref bool violateOnCurrentDay) {
             DateTime serverTimeToday = TimeZoneInfo.ConvertTimeFromUtc(NDBManager.GetInstance().DataManager.SelectedAppSite.getServerTime(), NDBManager.GetInstance().DataManager.SelectedStoreTimeZoneInfo);
-            var todayTime = new TimeSpan(serverTimeToday.Hour, serverTimeToday.Minute, 0);
-            var todaysMnts = (long)todayTime.TotalMinutes;
             var busiDateUtc = TimeZoneInfo.ConvertTimeToUtc(BusiDate, NDBManager.GetInstance().DataManager.SelectedStoreTimeZoneInfo);
             DateTime busiDay = TimeZoneInfo.ConvertTime(busiDateUtc, NDBManager.GetInstance().DataManager.SelectedStoreTimeZoneInfo);
             if (minutes > -1) {
@@ -423,8 +421,6 @@ namespace WPFElvoNix.JSONModel {
 
         public long CalculateHrsOnBreak(long minutes, ref bool violateOnCurrentDay) {
             DateTime serverTimeToday = TimeZoneInfo.ConvertTimeFromUtc(NDBManager.GetInstance().DataManager.SelectedAppSite.getServerTime(), NDBManager.GetInstance().DataManager.SelectedStoreTimeZoneInfo);
-            var todayTime = new TimeSpan(serverTimeToday.Hour, serverTimeToday.Minute, 0);
-            var todaysMnts = (long)todayTime.TotalMinutes;
             var busiDateUtc = TimeZoneInfo.ConvertTimeToUtc(BusiDate, NDBManager.GetInstance().DataManager.SelectedStoreTimeZoneInfo);
             DateTime busiDay = TimeZoneInfo.ConvertTime(busiDateUtc, NDBManager.GetInstance().DataManager.SelectedStoreTimeZoneInfo);
             if (minutes > -1) {

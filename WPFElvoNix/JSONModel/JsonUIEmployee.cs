@@ -24,7 +24,7 @@ namespace WPFElvoNix.JSONModel
         /// Read from the static Dashboard.isAllEmpTab once, when the object is built. Switching
         /// tabs later does not change rows that already exist.
         /// </summary>
-        public bool schStringShow = Dashboard.isAllEmpTab ? true : false;
+        public bool schStringShow = Dashboard.isAllEmpTab;
         private string scheduledString;
         private string actualString;
         private bool isOnBreak;

@@ -12,7 +12,6 @@ using NLog.Targets;
 
 using WPFElvoNix.RaldeLor;
 using WPFElvoNix.DataModel.App;
-using WPFElvoNix.Logging;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
@@ -202,7 +201,7 @@ namespace WPFElvoNix.Logging
 
             json.deviceBrand = "Windows";
             // Local time with minute precision and no time zone, e.g. "03/07/2024 14:05".
-            json.deviceTime = System.DateTime.Now.ToString("MM/dd/yyyy HH:mm"); ;
+            json.deviceTime = System.DateTime.Now.ToString("MM/dd/yyyy HH:mm");
             json.deviceType = "Windows";
             json.deviceVersion = Environment.OSVersion.ToString();
 
@@ -228,21 +227,16 @@ namespace WPFElvoNix.Logging
 
             json.param1Value = logEvent.FormattedMessage;
 
-            json.severity = logEvent.Level.Name.ToString();
+            json.severity = logEvent.Level.Name;
 
             json.sitePk = NDBManager.GetInstance().DataManager.SelectedAppSite.PrimaryKey;
             json.siteMainID = NDBManager.GetInstance().DataManager.SelectedAppSite.Id;
             return json;
         }
-        /// <summary>
-        /// Only the method name is returned; the line number and logger name are read but unused.
-        /// </summary>
         public string GetMethodName(LogEventInfo logEvent)
         {
             StackFrame frame = logEvent.UserStackFrame;
             string methodName = frame.GetMethod().Name;
-            int lineNumber = frame.GetFileLineNumber();
-            string fileName = logEvent.LoggerName;
             return methodName;
         }
 

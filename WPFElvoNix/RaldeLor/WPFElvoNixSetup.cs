@@ -117,7 +117,7 @@ namespace WPFElvoNix.RaldeLor
                 }
                 if (appSettings["autoUpdateUrl"] != null)
                 {
-                    autoUpdateUrl = appSettings["autoUpdateUrl"].ToString();
+                    autoUpdateUrl = appSettings["autoUpdateUrl"];
                     
                 }
 
