@@ -660,7 +660,6 @@ namespace WPFElvoNix
             // one refresh, which sets RefreshTimeStr.
             if (selectedStore != null && dashboard.RefreshTimeStr != null)
             {
-                var offset = selectedStore.OffSet1;
                 // Server based timezone is SET
                 var curtimeZoneInfo = Utils.JavaTimeZoneToTimeZoneInfo(selectedStore.FullTimeZone);
 
